@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +13,8 @@ public class Play : IDisposable
 	public readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	/// <summary>The static fields as a new run of the app has them.</summary>
+	static readonly Dictionary<FieldInfo, object> first = new Dictionary<FieldInfo, object>();
 
 	public Play(string lang = "en_US.UTF-8")
 	{
@@ -24,9 +28,15 @@ public class Play : IDisposable
 	/// <summary>Starts the program again on the same phone, as a new run of the app.</summary>
 	public void Launch()
 	{
-		foreach (Type t in new[] { typeof(Vars), typeof(G), typeof(GooglePlayConnection) }) t.TypeInitializer.Invoke(null, null);
-		GPaymnetManager.isInited = false;
-		AndroidDialog.current = null;
+		foreach (Type t in new[] { typeof(Vars), typeof(G), typeof(GooglePlayConnection), typeof(GPaymnetManager), typeof(AndroidDialog) })
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (f.IsLiteral || f.IsInitOnly) continue;
+				if (!first.ContainsKey(f)) first[f] = f.GetValue(null) is Array ? ((Array)f.GetValue(null)).Clone() : f.GetValue(null);
+				f.SetValue(null, first[f] is Array ? ((Array)first[f]).Clone() : first[f]);
+			}
+		}
 		Program.Start();
 	}
 
@@ -57,6 +67,6 @@ public class Play : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
-		Assert.Empty(Engine.errors);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 }
