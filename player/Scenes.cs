@@ -161,6 +161,7 @@ public static class Scenes
 		BLOCK block = go.AddComponent<BLOCK>();
 		block.point = Obj(go, "point");
 		block.point.AddComponent<Collider>().size = new Vector3(0.1f, 0.1f, 1f);
+		block.point.AddComponent<Rigidbody>();
 		block.prefab = brick;
 		return go;
 	}

@@ -188,6 +188,11 @@ namespace UnityEngine
 		public Vector3 size = new Vector3(1f, 1f, 1f);
 	}
 
+	/// <summary>Marks a moving collider: trigger messages need one on either object, as in Unity.</summary>
+	public class Rigidbody : Component
+	{
+	}
+
 	public class WaitForSeconds
 	{
 		internal float seconds;
