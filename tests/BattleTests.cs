@@ -82,10 +82,10 @@ public class BattleTests
 			Assert.Contains("rtm send: SCORE=499", p.Output);
 			Assert.Equal("1/500", Label("myScore"));
 			Assert.Equal(119, GameObject.Find("MultiManager").transform.FindChild("guage").GetComponent<UISprite>().width);
-			GameTests.Fill(1, 0, 9, 0);
+			GameTests.Fill(2, 1, 9, 1);
 			p.Do(GameTests.Aim("block_3", 0, 1), "wait 1");
 			Assert.Contains("rtm send: REMOVEBLOCK=", p.Output);
-			Assert.Contains("90,:", p.Output);
+			Assert.Contains("91,:", p.Output);
 
 			p.Do("peer say ADDBLOCK=003:013:", "peer say SCORE=120");
 			Assert.True(Play.Get<UISprite>("cube01").enabled);
