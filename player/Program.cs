@@ -46,7 +46,7 @@ public static class Program
 					return true;
 				}
 				go.SendMessage("OnClick");
-				Engine.Frame();
+				Step();
 				break;
 			case "drag":
 				float x, y;
@@ -57,13 +57,13 @@ public static class Program
 				}
 				go.SendMessage("OnPress", true);
 				Input.Touch(x, y);
-				Engine.Frame();
+				Step();
 				Input.Release();
-				Engine.Frame();
+				Step();
 				break;
 			case "back":
 				Input.Back();
-				Engine.Frame();
+				Step();
 				break;
 			case "wait":
 				float s;
@@ -76,22 +76,30 @@ public static class Program
 				break;
 			case "pause":
 				Engine.Pause();
-				Engine.Frame();
+				Step();
 				break;
 			case "peer":
 				Peer(w.Length > 1 ? w[1] : "", w.Length > 2 ? rest.Substring(w[1].Length).Trim() : "");
-				Engine.Frame();
+				Step();
 				break;
 			case "dialog":
 				if (AndroidDialog.current == null) Console.WriteLine("no dialog open");
 				else AndroidDialog.current.Answer(rest == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
-				Engine.Frame();
+				Step();
 				break;
 			default:
 				Console.WriteLine("commands: tap NAME, drag NAME X Y, back, wait SECONDS, show [NAME], pause, peer join|leave|drop|say TEXT|invite ID, dialog yes|no, quit");
 				break;
 		}
 		return !Engine.quit;
+	}
+
+	/// <summary>A frame; when it loaded a scene, one more, so the new scene has started before the next command.</summary>
+	static void Step()
+	{
+		string level = Engine.loadedLevel;
+		Engine.Frame();
+		if (Engine.loadedLevel != level) Engine.Frame();
 	}
 
 	static void Peer(string what, string text)
