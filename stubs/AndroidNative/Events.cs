@@ -9,7 +9,6 @@ namespace UnionAssets.FLE
 	{
 		public string name;
 		public object data;
-		public object dispatcher;
 	}
 
 	public class EventDispatcher : MonoBehaviour
@@ -36,7 +35,7 @@ namespace UnionAssets.FLE
 		{
 			List<Delegate> list;
 			if (!listeners.TryGetValue(name, out list)) return;
-			CEvent e = new CEvent { name = name, data = data, dispatcher = this };
+			CEvent e = new CEvent { name = name, data = data };
 			foreach (Delegate d in list.ToArray())
 			{
 				if (d is Action) ((Action)d)();

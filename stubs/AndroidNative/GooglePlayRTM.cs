@@ -17,7 +17,7 @@ public enum GP_RTM_RoomStatus
 
 public enum GP_RTM_PackageType { RELIABLE, UNRELIABLE }
 
-public enum GP_GamesStatusCodes { STATUS_OK = 0, STATUS_INTERNAL_ERROR = 1 }
+public enum GP_GamesStatusCodes { STATUS_OK = 0 }
 
 public class GP_Participant
 {
@@ -38,12 +38,10 @@ public class GP_Invite
 public class GP_RTM_Result
 {
 	public GP_GamesStatusCodes status;
-	public string roomId;
 }
 
 public class GP_RTM_Network_Package
 {
-	public string participantId;
 	public byte[] buffer;
 }
 
@@ -111,7 +109,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		currentRoom.participants.RemoveAll(p => p.id == "peer");
 	}
 
-	public void Say(string text) { ActionDataRecieved(new GP_RTM_Network_Package { participantId = "peer", buffer = Encoding.UTF8.GetBytes(text) }); }
+	public void Say(string text) { ActionDataRecieved(new GP_RTM_Network_Package { buffer = Encoding.UTF8.GetBytes(text) }); }
 
 	public void Invite(string id) { ActionInvitationReceived(new GP_Invite { Id = id }); }
 }

@@ -17,7 +17,7 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled }
+	public enum Type { Simple, Sliced }
 
 	public string spriteName = "";
 	public UIAtlas atlas;
@@ -41,7 +41,7 @@ public class UIAtlas : MonoBehaviour
 
 public class UIDrawCall : MonoBehaviour
 {
-	public enum Clipping { None, AlphaClip, SoftClip }
+	public enum Clipping { None, SoftClip }
 }
 
 public class UIPanel : MonoBehaviour
@@ -52,7 +52,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnPress }
 
 	public GameObject target;
 	public string functionName;

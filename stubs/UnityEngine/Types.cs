@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum KeyCode { None, Escape }
 
-	public enum RuntimePlatform { WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { WindowsEditor, Android }
 
 	public struct Vector2
 	{
@@ -203,9 +203,6 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		public string url;
-		public bool isDone = true;
-		public string error = "no network";
-		public string text = "";
 
 		public WWW(string url) { this.url = url; }
 		public void Dispose() { }
