@@ -158,12 +158,14 @@ public class GameTests
 		{
 			for (int x = 0; x < 10; x++) for (int y = 0; y < 10; y++) if ((x + y) % 2 == 1 && (x > 1 || y > 1)) Fill(x, y, x, y);
 			Fill(1, 1, 1, 1);
+			SA_Singleton<GooglePlayManager>.instance.IncrementAchievement("1", 9);
 			p.Do(Aim("block_1", 0, 0), "wait 0.5");
 			Assert.True(GameObject.Find("gameEndPanel"));
 			Assert.Equal("1", Play.Get<UILabel>("score").text);
 			Assert.Equal(1, PlayerPrefs.GetInt("bestScore"));
 			Assert.Contains("leaderboard_best_score\tPlayer\tPlayer\t1", File.ReadAllText(Path.Combine(p.data, "scores.txt")));
-			Assert.Contains("play games: achievement 1 1/10", p.Output);
+			Assert.Contains("play games: achievement 1 10/10", p.Output);
+			Assert.Equal(2, PlayerPrefs.GetInt("achievement_1"));
 			Assert.Contains("sound: gameover", p.Output);
 			p.Do("back");
 			Assert.False(GameObject.Find("resume"));
