@@ -66,7 +66,7 @@ public static class Scenes
 		GameObject root = Obj(null, "UI Root");
 		GameManager gm = Obj(root, "GameManager").AddComponent<GameManager>();
 		gm.gameObject.AddComponent<Grid>();
-		gm.parent = Obj(root, "board", 0, -60);
+		gm.parent = Board(root);
 		gm.cube3DPrefab = CubePrefab();
 		gm.comboPrefab = Engine.Prefab(() => Fill(Obj(null, "combo").AddComponent<Combo>()).gameObject);
 		gm.boomEffect = BoomPrefab();
@@ -76,21 +76,18 @@ public static class Scenes
 		gm.sndObj = SoundPrefab();
 		gm.mat = Assets(5, "mat_", n => new Material(n));
 		gm.winPanel = WinPanel(root, gm.gameObject);
-		gm.optionPanel = Obj(root, "optionPanel");
-		foreach (string b in new[] { "CloseOption", "SetSound", "SetBgm", "changeMotion" }) Button(gm.optionPanel, b, gm.gameObject, null, 0, 0);
+		gm.optionPanel = OptionPanel(root, gm.gameObject);
 		for (int i = 1; i <= 3; i++) Button(gm.optionPanel, "buy_" + i, gm.gameObject, "buyRefresh", -200 + i * 100, -200);
 		gm.resultPanel = Obj(root, "resultPanel");
 		gm.buyResultTxt = Widget<UILabel>(gm.resultPanel, "buyResultTxt");
 		Button(gm.resultPanel, "resultOk", gm.gameObject, null, 0, -100);
 		gm.refreshBtn = Button(root, "refresh", gm.gameObject, null, 300, -560);
 		Widget<UISprite>(gm.refreshBtn, "Sprite");
-		Button(root, "GamePause", gm.gameObject, null, -320, 580);
-		Button(root, "OpenOption", gm.gameObject, null, 320, 580);
 		gm.animalImg = Widget<UISprite>(root, "animalImg", 0, 480).gameObject;
-		GameObject brick = BrickPrefab();
-		gm.block_1 = Block(root, 1, gm.gameObject, brick);
-		gm.block_2 = Block(root, 2, gm.gameObject, brick);
-		gm.block_3 = Block(root, 3, gm.gameObject, brick);
+		GameObject[] blocks = Blocks(root, gm.gameObject, BrickPrefab());
+		gm.block_1 = blocks[0];
+		gm.block_2 = blocks[1];
+		gm.block_3 = blocks[2];
 		for (int i = 1; i <= 10; i++)
 		{
 			DominoScript d = Obj(root, "domino_" + i, -270 + i * 50, 380).AddComponent<DominoScript>();
@@ -111,18 +108,15 @@ public static class Scenes
 		mm.gameObject.AddComponent<Grid>();
 		mm.rtmManager = mm.gameObject.AddComponent<RTMManager>();
 		mm.guest = guest;
-		mm.parent = Obj(root, "board", 0, -60);
+		mm.parent = Board(root);
 		mm.cube3DPrefab = CubePrefab();
 		mm.cubePrefab = BrickPrefab();
-		GameObject brick = BrickPrefab();
-		mm.block_1 = Block(root, 1, mm.gameObject, brick);
-		mm.block_2 = Block(root, 2, mm.gameObject, brick);
-		mm.block_3 = Block(root, 3, mm.gameObject, brick);
+		GameObject[] blocks = Blocks(root, mm.gameObject, mm.cubePrefab);
+		mm.block_1 = blocks[0];
+		mm.block_2 = blocks[1];
+		mm.block_3 = blocks[2];
 		mm.winPanel = WinPanel(root, mm.gameObject);
-		mm.optionPanel = Obj(root, "optionPanel");
-		foreach (string b in new[] { "CloseOption", "SetSound", "SetBgm", "changeMotion" }) Button(mm.optionPanel, b, mm.gameObject, null, 0, 0);
-		Button(root, "GamePause", mm.gameObject, null, -320, 580);
-		Button(root, "OpenOption", mm.gameObject, null, 320, 580);
+		mm.optionPanel = OptionPanel(root, mm.gameObject);
 		mm.noMovePanel = Fill(Obj(root, "Panel_noMove").AddComponent<Panel_noMove>()).gameObject;
 		Panel_Connect connect = Obj(root, "Panel_Connect").AddComponent<Panel_Connect>();
 		connect.replayBtn = Button(connect.gameObject, "replayBtn", connect.gameObject, "replayClick", -150, -300);
@@ -136,6 +130,24 @@ public static class Scenes
 		mm.addScorePrefab = AddScorePrefab();
 		mm.sndObj = SoundPrefab();
 		Fill(mm);
+	}
+
+	/// <summary>The board parent, 60 below the centre so that the cells line up with the drop area.</summary>
+	static GameObject Board(GameObject root) { return Obj(root, "board", 0, -60); }
+
+	/// <summary>The options panel and the pause and options buttons that both games have.</summary>
+	static GameObject OptionPanel(GameObject root, GameObject manager)
+	{
+		GameObject panel = Obj(root, "optionPanel");
+		foreach (string b in new[] { "CloseOption", "SetSound", "SetBgm", "changeMotion" }) Button(panel, b, manager, null, 0, 0);
+		Button(root, "GamePause", manager, null, -320, 580);
+		Button(root, "OpenOption", manager, null, 320, 580);
+		return panel;
+	}
+
+	static GameObject[] Blocks(GameObject root, GameObject manager, GameObject brick)
+	{
+		return new[] { Block(root, 1, manager, brick), Block(root, 2, manager, brick), Block(root, 3, manager, brick) };
 	}
 
 	static GameObject WinPanel(GameObject root, GameObject manager)
