@@ -128,7 +128,7 @@ public static class Program
 			if (c is UIWidget && ((UIWidget)c).alpha < 1f) line.Append(" alpha " + ((UIWidget)c).alpha.ToString("0.##", CultureInfo.InvariantCulture));
 			if (c is UIWidget && !((UIWidget)c).enabled) line.Append(" hidden");
 			if (c is UIButtonMessage && !((UIButtonMessage)c).enabled) line.Append(" button off");
-			if (c is Animation && ((Animation)c).clip != null) line.Append(" anim " + ((Animation)c).clip);
+			if (c is Animation && ((Animation)c).isPlaying) line.Append(" anim " + ((Animation)c).clip);
 		}
 		Console.WriteLine(line);
 		foreach (Transform t in go.transform) Show(t.gameObject, depth + 1);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -95,7 +96,8 @@ public class BattleTests
 			p.Do("peer say REMOVEBLOCK=00,:01,:", "wait 0.2");
 			Assert.False(Play.Get<UISprite>("cube01").enabled);
 
-			GameObject.Find("MultiManager").SendMessage("gameWin");
+			typeof(MultiManager).GetField("score", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Play.Get<MultiManager>("MultiManager"), 1);
+			p.Do(GameTests.Aim("block_2", 4, 4));
 			Assert.Contains("rtm send: WIN", p.Output);
 			Assert.Equal("win", Play.Get<UISprite>("winImg").spriteName);
 		}
@@ -160,6 +162,7 @@ public class BattleTests
 			Assert.Contains("leaderboard_battle_rank\tPlayer\tPlayer\t22184301", File.ReadAllText(Path.Combine(p.data, "scores.txt")));
 			Assert.Equal(0, Vars.viewRanking);
 			Assert.Equal(2, Vars.achievement_3);
+			Assert.DoesNotContain("play games: achievement 15 ", p.Output);
 			Assert.True(Play.Get<UIButtonMessage>("replayBtn").enabled);
 		}
 		foreach (string leaving in new[] { "peer leave", "peer drop" })
@@ -204,7 +207,8 @@ public class BattleTests
 			Assert.Contains("dialog: ", p.Output);
 			p.Do("dialog yes");
 			Assert.Contains("rtm: accepted invitation room42", p.Output);
-			Assert.Equal(GP_RTM_RoomStatus.ROOM_STATUS_ACTIVE, SA_Singleton<GooglePlayRTM>.instance.currentRoom.status);
+			p.Do("wait 1");
+			Assert.Contains("rtm send: LEVEL=1,US,0,0,0,Player", p.Output);
 			p.Do("peer invite room43", "dialog no");
 			Assert.Contains("rtm: invitation inbox screen", p.Output);
 		}
@@ -218,9 +222,13 @@ public class BattleTests
 			p.Do("back");
 			Assert.Contains("rtm: left the room", p.Output);
 			Assert.True(Vars.banner.IsVisible);
+			p.Do("peer join", "wait 1.1");
+			Assert.Equal(0, Count(p, "rtm send: LEVEL="));
 			p.Do("back", "wait 0.4");
 			Assert.Equal(2, Count(p, "rtm: looking for"));
 			Assert.Equal("Find Player", Label("find"));
+			p.Do("peer join", "wait 2.1");
+			Assert.Equal(2, Count(p, "rtm send: LEVEL="));
 		}
 		using (Play p = Started())
 		{

@@ -106,6 +106,7 @@ public class GameTests
 			Assert.Contains("combo", p.Show("comboPanel"));
 			p.Do("wait 1");
 			Assert.Equal(31 + two + 10 + 10, int.Parse(Label("scoreTxt")));
+			Assert.DoesNotContain("Rotation_", p.Show("CUBE05"));
 			Fill(0, 2, 1, 3);
 			Fill(4, 2, 9, 3);
 			p.Do(Aim("block_3", 2, 2), "wait 1");
@@ -165,6 +166,7 @@ public class GameTests
 			Assert.Equal(1, PlayerPrefs.GetInt("bestScore"));
 			Assert.Contains("leaderboard_best_score\tPlayer\tPlayer\t1", File.ReadAllText(Path.Combine(p.data, "scores.txt")));
 			Assert.Contains("play games: achievement 1 10/10", p.Output);
+			Assert.DoesNotContain("play games: achievement 2 ", p.Output);
 			Assert.Equal(2, PlayerPrefs.GetInt("achievement_1"));
 			Assert.Contains("sound: gameover", p.Output);
 			p.Do("back");
@@ -198,13 +200,16 @@ public class GameTests
 	{
 		using (Play p = Game(2))
 		{
+			SA_Singleton<GooglePlayManager>.instance.IncrementAchievement("11", 4);
 			p.Do(Aim("block_1", 0, 0));
 			p.Do("tap refresh");
 			Assert.Equal(1, PlayerPrefs.GetInt("refreshCount"));
 			Assert.Equal("1", Label("refreshTxt"));
 			Assert.True(GameObject.Find("block_1"));
 			Assert.Contains("alpha 0.4 button off", p.Show("refresh"));
-			Assert.Contains("play games: achievement 11 1/5", p.Output);
+			Assert.Contains("play games: achievement 11 5/5", p.Output);
+			Assert.DoesNotContain("play games: achievement 12 ", p.Output);
+			Assert.Equal(2, PlayerPrefs.GetInt("achievement_2"));
 		}
 		using (Play p = Game(0))
 		{

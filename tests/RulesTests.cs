@@ -44,16 +44,21 @@ public class RulesTests
 		using (Play p = new Play())
 		{
 			Vars.achivement.unlockAchievmnet(1, 9);
+			Engine.Frame();
 			Assert.Equal(1, Vars.achievement_1);
 			Vars.achivement.unlockAchievmnet(1, 1);
+			Engine.Frame();
 			Assert.Equal(2, Vars.achievement_1);
 			Assert.Equal(2, PlayerPrefs.GetInt("achievement_1"));
 			Vars.achivement.unlockAchievmnet(11, 5);
+			Engine.Frame();
 			Assert.Equal(2, PlayerPrefs.GetInt("achievement_2"));
 			Vars.achivement.unlockAchievmnet(16, 20);
+			Engine.Frame();
 			Assert.Equal(4, PlayerPrefs.GetInt("achievement_3"));
 			GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
 			Vars.achivement.unlockAchievmnet(2, 50);
+			Engine.Frame();
 			Assert.Equal(2, Vars.achievement_1);
 			Assert.Contains("play games: achievement 1 unlocked", p.Output);
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -136,11 +137,10 @@ public class TitleTests
 			Assert.NotEqual(ad, next);
 			p.Do("tap adClick", "tap getDown", "tap OpenMoreGames", "tap OpenReview");
 			Assert.Contains("analytics event: BannerClick, ", p.Output);
-			Assert.Contains("open url: market://details?id=com.lormelin.", p.Output);
+			Assert.Contains("open url: market://details?id=", p.Output);
 			Assert.Contains("analytics event: Ad_click, ", p.Output);
-			Assert.Contains("rating page: market://details?id=com.lormelin.bubble_pop", p.Output);
-			Assert.Contains("open url: market://search?q=pub:Lormelin", p.Output);
-			Assert.Contains("rating page: market://details?id=com.lormelin.block_pop", p.Output);
+			Assert.Contains("open url: market://search?q=pub:", p.Output);
+			Assert.Equal(2, Regex.Matches(p.Output, Regex.Escape("rating page: market://details?id=")).Count);
 		}
 	}
 

@@ -1,8 +1,10 @@
 // Stand-in for the Android plug-in's Google Play Games part (sign-in, leaderboards, achievements) and the
 // Play Games service behind it. There is no Google server: sign-in succeeds at once as PLAYER_NAME, scores
 // are kept in GAME_DATA/scores.txt ("board<TAB>playerId<TAB>name<TAB>score" lines, so other players'
-// scores can be written there as input), achievements in memory, and the Play Games screens are printed.
+// scores can be written there as input), achievements in memory (updates reported on the next frame, as the
+// service answers later), and the Play Games screens are printed.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -125,7 +127,14 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	{
 		unlocked.Add(id);
 		Debug.Log("play games: achievement " + id + " unlocked");
-		if (ActionAchievementUpdated != null) ActionAchievementUpdated(id, true);
+		StartCoroutine(Report(id, true));
+	}
+
+	/// <summary>The service's answer comes on a later frame, not inside the game's call.</summary>
+	IEnumerator Report(string id, bool now)
+	{
+		yield return null;
+		if (ActionAchievementUpdated != null) ActionAchievementUpdated(id, now);
 	}
 
 	/// <summary>An incremental achievement unlocks when its steps reach its total.</summary>
@@ -142,6 +151,6 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		steps[id] = Math.Min(total, now + count);
 		Debug.Log("play games: achievement " + id + " " + steps[id] + "/" + total);
 		if (steps[id] >= total && !unlocked.Contains(id)) UnlockAchievement(id);
-		else if (ActionAchievementUpdated != null) ActionAchievementUpdated(id, unlocked.Contains(id));
+		else StartCoroutine(Report(id, unlocked.Contains(id)));
 	}
 }

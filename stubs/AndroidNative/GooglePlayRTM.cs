@@ -75,7 +75,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	public void AcceptInvitation(string invitationId)
 	{
 		Debug.Log("rtm: accepted invitation " + invitationId);
-		currentRoom = new GP_RTM_Room();
+		currentRoom = new GP_RTM_Room { status = GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING };
 		currentRoom.participants.Add(new GP_Participant { id = GooglePlayManager.instance.player.playerId });
 		Join();
 	}
@@ -87,12 +87,18 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		if (currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_ACTIVE) Debug.Log("rtm send: " + Encoding.UTF8.GetString(data));
 	}
 
-	/// <summary>The opponent joins: the room connects, then becomes active.</summary>
+	/// <summary>The opponent joins: the room connects, then becomes active, unless the game has left it.</summary>
 	public void Join()
 	{
+		if (currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_DELETED)
+		{
+			Debug.Log("rtm: no room to join");
+			return;
+		}
 		currentRoom.participants.Add(new GP_Participant { id = "peer" });
 		currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING;
 		ActionRoomUpdated(currentRoom);
+		if (currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_DELETED) return;
 		currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_ACTIVE;
 		ActionRoomUpdated(currentRoom);
 	}
