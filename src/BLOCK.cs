@@ -200,7 +200,8 @@ public class BLOCK : MonoBehaviour
 		if (rotagteNum == 4) {
 			rotagteNum = 0;
 		}
-		makeBlock (0);
+		score = 0;
+		makeBlock (rotagteNum + 1);
 	}
 	
 	void resetPos() {

@@ -616,6 +616,7 @@ public class GameManager : MonoBehaviour
 		curBlock.SetActive(false);
 		curBlock = null;
 		
+		touchEnable = false;
 		StartCoroutine(checkMatch(curBlockArr));
 	}
 	
@@ -949,9 +950,9 @@ public class GameManager : MonoBehaviour
 				score = score + 200;
 			}
 			
-			if(combo>1)
+			if(combo>0)
 			{
-				addScore += (combo-1)*10;
+				addScore += combo*10;
 			}
 			
 			GameObject addScoreEff = NGUITools.AddChild(effPanel,addScorePrefab);
@@ -1281,6 +1282,8 @@ public class GameManager : MonoBehaviour
 		CancelInvoke();
 		
 		correctLineNum=0;
+		maxDominoCount = 3;
+		combo = 0;
 		dominoReset();
 		
 		curAnimalNum = 1;
@@ -1457,7 +1460,7 @@ public class GameManager : MonoBehaviour
 		if(!Vars.change)
 		{
 			obj.GetComponent<UISprite>().color = Color.black;
-			removeMotionDelay = 0.07f;
+			removeMotionDelay = 0.035f;
 		}
 		else
 		{

@@ -199,7 +199,7 @@ public class MultiManager : MonoBehaviour {
 	}
 	
 	void setGuestData(string data) {
-		string[] get = data.Split(',');
+		string[] get = data.Split(new char[]{','}, 6);
 		Vars.guestAnimalNum = int.Parse(get[0]);
 		Vars.guestWin = int.Parse(get[2]);
 		Vars.guestLose = int.Parse(get[3]);
@@ -393,6 +393,7 @@ public class MultiManager : MonoBehaviour {
 		curBlock.GetComponent<BLOCK>().used = true;
 		curBlock.SetActive(false);
 		curBlock = null;
+		touchEnable = false;
 		StartCoroutine(checkMatch(curBlockArr));
 	}
 	
@@ -663,8 +664,8 @@ public class MultiManager : MonoBehaviour {
 			if (score < 0) {
 				score = 0;
 			}
-			if (combo > 1) {
-				addScore+= (combo-1) * 10;
+			if (combo > 0) {
+				addScore+= combo * 10;
 			}
 			GameObject addScoreEff = NGUITools.AddChild(effPanel, addScorePrefab);
 			addScoreEff.name = "addScore";
@@ -876,7 +877,7 @@ public class MultiManager : MonoBehaviour {
 		Vars.change = !Vars.change;
 		if (!Vars.change) {
 			obj.GetComponent<UISprite>().color = Color.black;
-			 removeMotionDelay = 0.07f;
+			 removeMotionDelay = 0.035f;
 		} else {
 			obj.GetComponent<UISprite>().color = Color.white;
 			removeMotionDelay = 0.07f;

@@ -13,7 +13,7 @@ public class List_Ranking : MonoBehaviour {
 	
 	public void init(GPScore scores, int rank)
 	{
-		long v = (int)scores.score;
+		long v = scores.score;
 		int order = rank+1;
 		
 		if(order<=3)

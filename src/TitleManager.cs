@@ -566,7 +566,7 @@ public class TitleManager : MonoBehaviour {
 			Vars.gpgmanager.hideBanner();
 		}
 		
-		CancelInvoke();
+		CancelInvoke("moreGamesEffect");
 		textureNum = 0;
 		moreEff.enabled = false;
 	}

@@ -167,7 +167,7 @@ public class Panel_Connect : MonoBehaviour {
 	
 	private void backClick(){
 		GameObject.Find("MultiManager").SendMessage("OpenMenu");
-		Vars.gpgmanager.showAd();
+		if(Vars.gpgmanager != null)Vars.gpgmanager.showAd();
 	}
 		
 	/// <summary>
@@ -193,6 +193,7 @@ public class Panel_Connect : MonoBehaviour {
 		replayBtn.GetComponent<UIButtonMessage>().enabled=true;
 		replay_Me.SetActive(false);
 		replay_Guest.SetActive(false);
+		guestStage.enabled = false;
 		winImg.enabled = false; 
 		winButton.enabled = false;
 		replayBtn.SetActive(false);

@@ -83,6 +83,7 @@ public class BattleTests
 			Assert.Contains("rtm send: SCORE=499", p.Output);
 			Assert.Equal("1/500", Label("myScore"));
 			Assert.Equal(119, GameObject.Find("MultiManager").transform.FindChild("guage").GetComponent<UISprite>().width);
+			p.Do("wait 0.4");
 			GameTests.Fill(2, 1, 9, 1);
 			p.Do(GameTests.Aim("block_3", 0, 1), "wait 1");
 			Assert.Contains("rtm send: REMOVEBLOCK=", p.Output);

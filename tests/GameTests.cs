@@ -66,6 +66,7 @@ public class GameTests
 			Assert.Equal(block.score.ToString(), Label("scoreTxt"));
 			Assert.False(GameObject.Find("block_1"));
 			Assert.Contains("sound: drop", p.Output);
+			p.Do("wait 0.4");
 
 			GameObject.Find("block_2").SendMessage("OnPress", true);
 			Input.Touch(69, 135);
@@ -121,7 +122,7 @@ public class GameTests
 		{
 			Assert.Contains("sprite domino", p.Show("block_3"));
 			Assert.DoesNotContain("domino", p.Show("block_1") + p.Show("block_2"));
-			p.Do(Aim("block_1", 0, 0), Aim("block_2", 2, 0), Aim("block_3", 6, 0), "wait 0.5");
+			p.Do(Aim("block_1", 0, 0), "wait 0.4", Aim("block_2", 2, 0), "wait 0.4", Aim("block_3", 6, 0), "wait 0.5");
 			Assert.Contains("sound: spwan", p.Output);
 			Assert.Contains("sprite domino", p.Show("block_3"));
 			foreach (string b in new[] { "block_1", "block_2", "block_3" }) Assert.False(Play.Get<BLOCK>(b).used);

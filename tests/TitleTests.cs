@@ -180,7 +180,7 @@ public class TitleTests
 	{
 		using (Play p = new Play())
 		{
-			File.WriteAllText(Path.Combine(p.data, "scores.txt"), "leaderboard_battle_rank\tp1\tAnn\t41928203\nleaderboard_battle_rank\tPlayer\tPlayer\t62184312\nleaderboard_battle_rank\tp2\tBob\t121928230\n");
+			File.WriteAllText(Path.Combine(p.data, "scores.txt"), "leaderboard_battle_rank\tp1\tAnn\t41928203\nleaderboard_battle_rank\tPlayer\tPlayer\t62184312\nleaderboard_battle_rank\tp2\tBob\t5001928230\n");
 			PlayerPrefs.SetInt("multi_win", 3);
 			p.Launch();
 			p.Do("tap OpenRanking");
@@ -189,7 +189,7 @@ public class TitleTests
 			Assert.Equal("us-hd", GameObject.Find("Panel_Ranking").transform.FindChild("flag").GetComponent<UISprite>().spriteName);
 			string list = p.Show("RankList");
 			Assert.Contains("list_0", list);
-			Assert.Contains("label \"12\"", p.Show("list_0"));
+			Assert.Contains("label \"500\"", p.Show("list_0"));
 			Assert.Contains("sprite kr-hd", p.Show("list_0"));
 			Assert.Contains("sprite animal_30", p.Show("list_0"));
 			Assert.Contains("label \"Bob\"", p.Show("list_0"));

@@ -68,6 +68,7 @@ namespace UnityEngine
 		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1); }
 		public void InvokeRepeating(string method, float time, float rate) { Engine.AddInvoke(this, method, time, rate); }
 		public void CancelInvoke() { Engine.CancelInvokes(this); }
+		public void CancelInvoke(string method) { Engine.CancelInvokes(this, method); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 
