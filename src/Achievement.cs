@@ -14,7 +14,7 @@ public class Achievement
 	/// <summary>
 	/// steps 0 unlocks achievement num, more increments it by steps. Only while signed in.
 	/// </summary>
-	public void unlockAchievmnet(int num, int steps)
+	public void unlockAchievement(int num, int steps)
 	{
 		if(GooglePlayConnection.state != GPConnectionState.STATE_CONNECTED) return;
 		

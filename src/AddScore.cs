@@ -11,13 +11,13 @@ public class AddScore : MonoBehaviour {
         Debug.Log(from);
         gameObject.transform.localPosition = from - new Vector3(0, 60, 0);
         scoreTxt.text = "+" + score.ToString();
-        TweenPosition tweenPostion = gameObject.AddComponent<TweenPosition>();
-        tweenPostion.from = transform.localPosition;
-        tweenPostion.to = to;
+        TweenPosition tweenPosition = gameObject.AddComponent<TweenPosition>();
+        tweenPosition.from = transform.localPosition;
+        tweenPosition.to = to;
         // 700 ms in seconds. Keep it equal to the Invoke delay below so removal happens as the
         // tween ends.
-        tweenPostion.duration = 700f * 0.001f;
-        tweenPostion.enabled = true;
+        tweenPosition.duration = 700f * 0.001f;
+        tweenPosition.enabled = true;
 
         Invoke("remove", 700f * 0.001f);
     }
@@ -25,11 +25,11 @@ public class AddScore : MonoBehaviour {
     void next()
     {
         // Rises 50 units over 0.5 s and fades out over 1 s. It is destroyed once the fade ends.
-        TweenPosition tweenPostion = gameObject.AddComponent<TweenPosition>();
-        tweenPostion.from = transform.localPosition;
-        tweenPostion.to = transform.localPosition + new Vector3(0, 50, 0);
-        tweenPostion.duration = 500f * 0.001f;
-        tweenPostion.enabled = true;
+        TweenPosition tweenPosition = gameObject.AddComponent<TweenPosition>();
+        tweenPosition.from = transform.localPosition;
+        tweenPosition.to = transform.localPosition + new Vector3(0, 50, 0);
+        tweenPosition.duration = 500f * 0.001f;
+        tweenPosition.enabled = true;
 
         TweenAlpha tweenAlpha = gameObject.AddComponent<TweenAlpha>();
         tweenAlpha.from = 1f;

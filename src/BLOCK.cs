@@ -22,7 +22,7 @@ public class BLOCK : MonoBehaviour
 	public Type type { get; set; }
 
 	public int[][] num;
-	int rotagteNum = -1;
+	int rotateNum = -1;
 	public int addY;
 
 	public bool used=false;
@@ -88,9 +88,9 @@ public class BLOCK : MonoBehaviour
 	void makeBlock (int rNum=0)
 	{
 		if(rNum==0){
-			rotagteNum = Random.Range (0, 4); //0 because didnt assign rotation now
+			rotateNum = Random.Range (0, 4); //0 because didnt assign rotation now
 		} else {
-			rotagteNum = rNum-1;
+			rotateNum = rNum-1;
 		}
 		
 		colorNum = (int)type;
@@ -102,7 +102,7 @@ public class BLOCK : MonoBehaviour
 		color = BLOCKDATA.GetColor((int)type);
 		//설정하려는 타입,그 타입의 돌려져서 나와야할 형태
 		
-		num = BLOCKDATA.get ((int)type, rotagteNum);
+		num = BLOCKDATA.get ((int)type, rotateNum);
 		int row = num.Length;
 		//세로로 몇개의 블럭을 만들 것인지
 		int col = 0;
@@ -173,7 +173,7 @@ public class BLOCK : MonoBehaviour
 		transform.localScale = new Vector3 (1, 1, 1);
 	}
 	
-	public void setAlpah(float alpha){
+	public void setAlpha(float alpha){
 		foreach (Transform child in transform) {
 			if (child.name.Contains ("grid")) {
 				child.gameObject.GetComponent<UISprite>().alpha = alpha;
@@ -196,16 +196,16 @@ public class BLOCK : MonoBehaviour
 				Destroy (child.gameObject);
 			}
 		}
-		rotagteNum++;
-		if (rotagteNum == 4) {
-			rotagteNum = 0;
+		rotateNum++;
+		if (rotateNum == 4) {
+			rotateNum = 0;
 		}
 		score = 0;
-		makeBlock (rotagteNum + 1);
+		makeBlock (rotateNum + 1);
 	}
 	
 	void resetPos() {
-		setAlpah (1);
+		setAlpha (1);
 		transform.localPosition = pos_Ori;
 		transform.localScale = new Vector3 (0.4f, 0.4f, 1);
 	}

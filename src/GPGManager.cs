@@ -14,7 +14,7 @@ public class GPGManager : MonoBehaviour
 	void Awake()
 	{
 		Vars.gpgmanager = this;
-		Vars.achivement = new Achievement();
+		Vars.achievement = new Achievement();
 		DontDestroyOnLoad(gameObject);
 	}
 	

@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
 		correctLineNum++;
 	}
 
-	void domonoChcek()
+	void dominoCheck()
 	{
 		if(correctLineNum>0 && dominoNum<dominoFullNum)
 		{
@@ -264,43 +264,43 @@ public class GameManager : MonoBehaviour
 		}
 		if(curAnimalNum==2)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(4,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(4,0);
 		}
 		
 		if(curAnimalNum==6)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(5,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(5,0);
 		}
 		if(curAnimalNum==11)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(6,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(6,0);
 		}
 		
 		if(curAnimalNum==16)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(7,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(7,0);
 		}
 		
 		if(curAnimalNum==21)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(8,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(8,0);
 		}
 		
 		if(curAnimalNum==26)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(9,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(9,0);
 		}
 		
 		if(curAnimalNum==31)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(10,0);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(10,0);
 		}
 		
 		
@@ -361,7 +361,7 @@ public class GameManager : MonoBehaviour
 		tropy.spriteName = "icon_9_2";
 		tropyBg.spriteName = "icon_9_back_2";
 		
-					InvokeRepeating("domonoChcek",0.3f,0.3f);
+					InvokeRepeating("dominoCheck",0.3f,0.3f);
 		winPanel_back.SetActive(false);
 		
 		score = 0;
@@ -523,7 +523,7 @@ public class GameManager : MonoBehaviour
 		startpos = new Vector2(x,y);
 		
 		int a = curBlock.GetComponent<BLOCK>().num.Length;
-		curBlock.GetComponent<BLOCK>().setAlpah(1.0f);
+		curBlock.GetComponent<BLOCK>().setAlpha(1.0f);
 		
 		isEnable = true;
 		
@@ -536,12 +536,12 @@ public class GameManager : MonoBehaviour
 					if(x+i < 0 || x+i > G.rows-1 || y+j < 0 || y+j > G.cols-1)
 					{
 						isEnable = false;
-						curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+						curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 					}
 					else if(grid.nums[x+i,y+j]>0 || grid.nums[x+i,y+j]<0)
 					{
 						isEnable = false;
-						curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+						curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 					}
 				}
 			}
@@ -556,7 +556,7 @@ public class GameManager : MonoBehaviour
 	
 	void parkBlock()
 	{
-		if(!isInArear())
+		if(!isInArea())
 		{
 			touchEnable = true;
 			Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("cancel"));
@@ -620,7 +620,7 @@ public class GameManager : MonoBehaviour
 		StartCoroutine(checkMatch(curBlockArr));
 	}
 	
-	bool isInArear()
+	bool isInArea()
 	{
 		Vector2 pointPos = curBlock.GetComponent<BLOCK>().getPointPos();
 		
@@ -683,14 +683,14 @@ public class GameManager : MonoBehaviour
 		bool[] checkRow = checkArr(G.rows);
 		bool[] checkCol = checkArr(G.cols);
 		
-		int corrcetLineCount = 0;
+		int correctLineCount = 0;
 		List<List<Index>> arr = new List<List<Index>>();
 		
 		foreach(Index idx in curBlockArr)
 		{
 			if(rowCheck(idx.row) && !checkRow[idx.row])
 			{
-				corrcetLineCount++;
+				correctLineCount++;
 				checkRow[idx.row] = true;
 				
 				if(arr.Count>0)
@@ -781,7 +781,7 @@ public class GameManager : MonoBehaviour
 			
 			if(colCheck(idx.col) && !checkCol[idx.col])
 			{
-				corrcetLineCount++;
+				correctLineCount++;
 				checkCol[idx.col] = true;
 				
 				if(arr.Count>0)
@@ -879,7 +879,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		
-		if(corrcetLineCount>0)
+		if(correctLineCount>0)
 		{
 			if(combo == 0)
 			{
@@ -906,45 +906,45 @@ public class GameManager : MonoBehaviour
 			{
 				getCombo(combo);
 			}
-			int addScore = corrcetLineCount * 10;
+			int addScore = correctLineCount * 10;
 			
-			if(corrcetLineCount == 2)
+			if(correctLineCount == 2)
 			{
 				addScore += 10;
 				score = score + 10;
 				
-				if(Vars.achivement!=null){
-				Vars.achivement.unlockAchievmnet(20,1);
+				if(Vars.achievement!=null){
+				Vars.achievement.unlockAchievement(20,1);
 				}
 			}
-			if(corrcetLineCount == 3)
+			if(correctLineCount == 3)
 			{
 				addScore += 20;
 				score = score + 20;
 				
-				if(Vars.achivement!=null){
-				Vars.achivement.unlockAchievmnet(21,1);
+				if(Vars.achievement!=null){
+				Vars.achievement.unlockAchievement(21,1);
 				}
 			}
-			if(corrcetLineCount == 4)
+			if(correctLineCount == 4)
 			{
 				addScore += 30;
 				score = score + 30;
 				
-				if(Vars.achivement!=null){
-				Vars.achivement.unlockAchievmnet(22,1);
+				if(Vars.achievement!=null){
+				Vars.achievement.unlockAchievement(22,1);
 				}
 			}
-			if(corrcetLineCount == 5)
+			if(correctLineCount == 5)
 			{
 				addScore += 100;
 				score = score + 100;
 				
-				if(Vars.achivement!=null){
-				Vars.achivement.unlockAchievmnet(23,1);
+				if(Vars.achievement!=null){
+				Vars.achievement.unlockAchievement(23,1);
 				}
 			}
-			if(corrcetLineCount == 6)
+			if(correctLineCount == 6)
 			{
 				addScore += 200;
 				score = score + 200;
@@ -987,7 +987,7 @@ public class GameManager : MonoBehaviour
 			score = score + (combo-1)*10;
 		}
 		
-		score = score + (corrcetLineCount*10);
+		score = score + (correctLineCount*10);
 		
 		scoreTxt.text = score.ToString();
 		
@@ -1159,9 +1159,9 @@ public class GameManager : MonoBehaviour
 		{
 			curBlock.transform.localPosition = new Vector3(x,y+curBlock.GetComponent<BLOCK>().addY,0);
 			
-			if(!isInArear())
+			if(!isInArea())
 			{
-				curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+				curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 			}
 		}
 	}
@@ -1378,20 +1378,20 @@ public class GameManager : MonoBehaviour
 		
 		if(Vars.achievement_1 == 1)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(1,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(1,1);
 		}
 		
 		if(Vars.achievement_1 == 2)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(2,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(2,1);
 		}
 		
 		if(Vars.achievement_1 == 3)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(3,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(3,1);
 		}
 	}
 	
@@ -1436,20 +1436,20 @@ public class GameManager : MonoBehaviour
 		
 		if(Vars.achievement_2 == 1)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(11,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(11,1);
 		}
 		
 		if(Vars.achievement_2 == 2)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(12,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(12,1);
 		}
 		
 		if(Vars.achievement_2 == 3)
 		{
-			if(Vars.achivement!=null)
-			Vars.achivement.unlockAchievmnet(13,1);
+			if(Vars.achievement!=null)
+			Vars.achievement.unlockAchievement(13,1);
 		}
 		}
 	}

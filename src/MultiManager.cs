@@ -157,7 +157,7 @@ public class MultiManager : MonoBehaviour {
 			leaveRoom();
 		}
     }
-	void conneting() {
+	void connecting() {
 		find.enabled = true;
 		find.text = "Connect";
 		connectPanel.transform.localPosition = new Vector3(0, 0, -500);
@@ -311,19 +311,19 @@ public class MultiManager : MonoBehaviour {
 		startpos = new Vector2(x,y);
 		
 		int blockLength = curBlock.GetComponent<BLOCK>().num.Length;
-		curBlock.GetComponent<BLOCK>().setAlpah(1);
+		curBlock.GetComponent<BLOCK>().setAlpha(1);
 		isEnable = true;
 		for (int i=0; i<blockLength; i++) {
 			for (int j=0; j<curBlock.GetComponent<BLOCK>().num[i].Length; j++) {
 				if (curBlock.GetComponent<BLOCK>().num[i][j] != 0) {
 					if ( (x+i < 0) || (x+i > G.rows-1) || (y+j < 0) || (y+j > G.cols-1)) {
 						isEnable = false;
-						curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+						curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 					}
 					
 					else if (grid.nums[x+i , y+j] > 0 || grid.nums[x+i , y+j] < 0) {
 						isEnable = false;
-						curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+						curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 					}
 				}
 			}
@@ -332,7 +332,7 @@ public class MultiManager : MonoBehaviour {
 	
 	
 	void parkBlock() {
-		if (!isInArear()) {
+		if (!isInArea()) {
 			touchEnable = true;
 			Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("cancel"));
 			curBlock.SendMessage("resetPos");
@@ -398,7 +398,7 @@ public class MultiManager : MonoBehaviour {
 	}
 	
 		
-	bool isInArear() {
+	bool isInArea() {
 		Vector2 point = curBlock.GetComponent<BLOCK>().getPointPos();
 		Vector2 calPos = new Vector2(curBlock.transform.localPosition.x+point.x, curBlock.transform.localPosition.y+point.y);
 
@@ -454,7 +454,7 @@ public class MultiManager : MonoBehaviour {
 		bool[] checkRow = checkArr(G.rows);
 		bool[] checkCol = checkArr(G.cols);
 		
-		int corrcetLineCount = 0;
+		int correctLineCount = 0;
 		
 		List<List<Index>> arr = new List<List<Index>>();
 		
@@ -462,7 +462,7 @@ public class MultiManager : MonoBehaviour {
 			if (rowCheck(idx.row)) {
 				
 				if (!checkRow[idx.row]) {
-					corrcetLineCount ++;
+					correctLineCount ++;
 					checkRow[idx.row] = true;
 					
 					if (arr.Count > 0) {
@@ -527,7 +527,7 @@ public class MultiManager : MonoBehaviour {
 			}
 			if (colCheck(idx.col)) {
 				if (!checkCol[idx.col]) {
-					corrcetLineCount ++;
+					correctLineCount ++;
 					checkCol[idx.col] = true;
 					
 					if (arr.Count > 0) {
@@ -596,7 +596,7 @@ public class MultiManager : MonoBehaviour {
 			blockReset();
 		}
 		
-		if (corrcetLineCount > 0) {
+		if (correctLineCount > 0) {
 			
 			if (combo == 0) {
 				Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("pop2"));
@@ -618,47 +618,47 @@ public class MultiManager : MonoBehaviour {
 				Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("pop6"));
 			}
 			
-			int addScore = corrcetLineCount*10;
+			int addScore = correctLineCount*10;
 			
-			if (corrcetLineCount == 2) {
+			if (correctLineCount == 2) {
 				addScore += 10;
 				score -= 10;
-				if (Vars.achivement != null) {
-					Vars.achivement.unlockAchievmnet(20, 1);
+				if (Vars.achievement != null) {
+					Vars.achievement.unlockAchievement(20, 1);
 				}
 			}
-			if (corrcetLineCount == 3) {
+			if (correctLineCount == 3) {
 				addScore += 20;
 				score -= 20;
-				if (Vars.achivement != null) {
-					Vars.achivement.unlockAchievmnet(21, 1);
+				if (Vars.achievement != null) {
+					Vars.achievement.unlockAchievement(21, 1);
 				}
 			}
 			
-			if (corrcetLineCount == 4) {
+			if (correctLineCount == 4) {
 				addScore += 30;
 				score -= 30;
-				if (Vars.achivement != null) {
-					Vars.achivement.unlockAchievmnet(22, 1);
+				if (Vars.achievement != null) {
+					Vars.achievement.unlockAchievement(22, 1);
 				}
 			}
 			
-			if (corrcetLineCount == 5) {
+			if (correctLineCount == 5) {
 				addScore += 100;
 				score -= 100;
-				if (Vars.achivement != null) {
-					Vars.achivement.unlockAchievmnet(23, 1);
+				if (Vars.achievement != null) {
+					Vars.achievement.unlockAchievement(23, 1);
 				}
 			}
 			
-			if (corrcetLineCount == 6) {
+			if (correctLineCount == 6) {
 				addScore += 200;
 				score -= 200;
 			}
 			
-			if (corrcetLineCount > 1) {
+			if (correctLineCount > 1) {
 				Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("wow"), 0.3f);
-				sendAttack(corrcetLineCount);
+				sendAttack(correctLineCount);
 			}
 
 			if (score < 0) {
@@ -700,7 +700,7 @@ public class MultiManager : MonoBehaviour {
 		if (combo > 1) {
 			score -= (combo-1) * 10;
 		}
-		score -= corrcetLineCount * 10;
+		score -= correctLineCount * 10;
 		if (score < 0) {
 			score = 0;
 		}
@@ -895,8 +895,8 @@ public class MultiManager : MonoBehaviour {
 		if (curBlock != null) {
 			curBlock.transform.localPosition = new Vector3(pointX, pointY+curBlock.GetComponent<BLOCK>().addY, 0);
 			
-			if (!isInArear()) {
-				curBlock.GetComponent<BLOCK>().setAlpah(0.3f);
+			if (!isInArea()) {
+				curBlock.GetComponent<BLOCK>().setAlpha(0.3f);
 			}
 		}
 	}

@@ -27,7 +27,7 @@ public class List_Ranking : MonoBehaviour {
 		
 		int score = int.Parse(v.ToString().Substring(0,(v.ToString().Length)-7));
 		string country = (v.ToString().Substring((v.ToString().Length)-7,5));
-		country = Vars.loasIntToCountryCode(country);
+		country = Vars.intToCountryCode(country);
 		int animal = int.Parse(v.ToString().Substring((v.ToString().Length)-2,2));
 		
 		rankTxt.text = order.ToString();
@@ -75,7 +75,7 @@ public class List_Ranking : MonoBehaviour {
 		
 		int score = int.Parse(v.ToString().Substring(0,(v.ToString().Length)-7));
 		string country = (v.ToString().Substring((v.ToString().Length)-7,5));
-		country = Vars.loasIntToCountryCode(country);
+		country = Vars.intToCountryCode(country);
 		int animal = int.Parse(v.ToString().Substring((v.ToString().Length)-2,2));
 		
 		rankTxt.text = order.ToString();

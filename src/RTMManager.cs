@@ -110,7 +110,7 @@ public class RTMManager : MonoBehaviour {
 				GameObject.Find("MultiManager").SendMessage("findMatch");
 			}
 			if( room.status == GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING ){
-				GameObject.Find("MultiManager").SendMessage("conneting");
+				GameObject.Find("MultiManager").SendMessage("connecting");
 				
 			}			
 			isActive = false;	

@@ -33,7 +33,7 @@ public class Vars
 	public static int achievement_1;
 	public static int achievement_2;
 	public static int achievement_3;
-	public static Achievement achivement;
+	public static Achievement achievement;
 	public static GPGManager gpgmanager;
 	public static GoogleMobileAdBanner banner;
 	public static GPLeaderBoard battleRank;
@@ -54,7 +54,7 @@ public class Vars
 	/// <summary>
 	/// The inverse of StringToBinary for the country number of a battle rank: "19282" gives "KR".
 	/// </summary>
-	public static string loasIntToCountryCode(string s)
+	public static string intToCountryCode(string s)
 	{
 		string bits = System.Convert.ToString(int.Parse(s), 2);
 		bits = bits.PadLeft((bits.Length + 7) / 8 * 8, '0');

@@ -95,25 +95,25 @@ public class Panel_Connect : MonoBehaviour {
 			
 			// Only values 1 to 6 map to ids 14 to 19; any other value unlocks nothing.
 			if(Vars.achievement_3 == 1){
-				Vars.achivement.unlockAchievmnet(14,2);
+				Vars.achievement.unlockAchievement(14,2);
 			}
 			if(Vars.achievement_3 == 2){
-				Vars.achivement.unlockAchievmnet(15,2);
+				Vars.achievement.unlockAchievement(15,2);
 			}
 			if(Vars.achievement_3 == 3){
-				Vars.achivement.unlockAchievmnet(16,2);
+				Vars.achievement.unlockAchievement(16,2);
 			}
             if (Vars.achievement_3 == 4)
             {
-				Vars.achivement.unlockAchievmnet(17,2);
+				Vars.achievement.unlockAchievement(17,2);
 			}
             if (Vars.achievement_3 == 5)
             {
-				Vars.achivement.unlockAchievmnet(18,2);
+				Vars.achievement.unlockAchievement(18,2);
 			}
             if (Vars.achievement_3 == 6)
             {
-				Vars.achivement.unlockAchievmnet(19,2);
+				Vars.achievement.unlockAchievement(19,2);
 			}
 			
 			

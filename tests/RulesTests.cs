@@ -34,8 +34,8 @@ public class RulesTests
 	{
 		Assert.Equal("0100101101010010", Vars.StringToBinary("KR"));
 		Assert.Equal(19282, System.Convert.ToInt32(Vars.StringToBinary("KR"), 2));
-		Assert.Equal("KR", Vars.loasIntToCountryCode("19282"));
-		Assert.Equal("US", Vars.loasIntToCountryCode(System.Convert.ToInt32(Vars.StringToBinary("US"), 2).ToString()));
+		Assert.Equal("KR", Vars.intToCountryCode("19282"));
+		Assert.Equal("US", Vars.intToCountryCode(System.Convert.ToInt32(Vars.StringToBinary("US"), 2).ToString()));
 	}
 
 	[Fact]
@@ -43,21 +43,21 @@ public class RulesTests
 	{
 		using (Play p = new Play())
 		{
-			Vars.achivement.unlockAchievmnet(1, 9);
+			Vars.achievement.unlockAchievement(1, 9);
 			Engine.Frame();
 			Assert.Equal(1, Vars.achievement_1);
-			Vars.achivement.unlockAchievmnet(1, 1);
+			Vars.achievement.unlockAchievement(1, 1);
 			Engine.Frame();
 			Assert.Equal(2, Vars.achievement_1);
 			Assert.Equal(2, PlayerPrefs.GetInt("achievement_1"));
-			Vars.achivement.unlockAchievmnet(11, 5);
+			Vars.achievement.unlockAchievement(11, 5);
 			Engine.Frame();
 			Assert.Equal(2, PlayerPrefs.GetInt("achievement_2"));
-			Vars.achivement.unlockAchievmnet(16, 20);
+			Vars.achievement.unlockAchievement(16, 20);
 			Engine.Frame();
 			Assert.Equal(4, PlayerPrefs.GetInt("achievement_3"));
 			GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
-			Vars.achivement.unlockAchievmnet(2, 50);
+			Vars.achievement.unlockAchievement(2, 50);
 			Engine.Frame();
 			Assert.Equal(2, Vars.achievement_1);
 			Assert.Contains("play games: achievement 1 unlocked", p.Output);
