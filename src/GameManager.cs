@@ -116,8 +116,8 @@ public class GameManager : MonoBehaviour
 		if(Vars.screenWid == 0)
 		{
 			float baseWid = 1.6666666f;
-			float base2 = (float)Screen.height / (float)Screen.width;
-			Vars.screenWid = baseWid/base2;
+			float screenRate = (float)Screen.height / (float)Screen.width;
+			Vars.screenWid = baseWid/screenRate;
 		}
 		setScale();
 		setPos();
@@ -348,8 +348,8 @@ public class GameManager : MonoBehaviour
 		if(screenWid == 0)
 		{
 			float baseWid = 1.6666666f;
-			float base2 = (float)Screen.height / (float)Screen.width;
-			screenWid = baseWid/base2;
+			float screenRate = (float)Screen.height / (float)Screen.width;
+			screenWid = baseWid/screenRate;
 		}
 		
 		GameReset();
@@ -522,12 +522,12 @@ public class GameManager : MonoBehaviour
 		
 		startpos = new Vector2(x,y);
 		
-		int a = curBlock.GetComponent<BLOCK>().num.Length;
+		int blockLength = curBlock.GetComponent<BLOCK>().num.Length;
 		curBlock.GetComponent<BLOCK>().setAlpha(1.0f);
 		
 		isEnable = true;
 		
-		for(int i=0;i<a;i++)
+		for(int i=0;i<blockLength;i++)
 		{
 			for(int j=0;j<curBlock.GetComponent<BLOCK>().num[i].Length;j++)
 			{
@@ -567,14 +567,14 @@ public class GameManager : MonoBehaviour
 		}
 		Singleton<AudioManager>.Instance.Play(Vars.soundSource.getSnd("drop"));
 		
-		int a = curBlock.GetComponent<BLOCK>().num.Length;
+		int blockLength = curBlock.GetComponent<BLOCK>().num.Length;
 		
 		List<Index> curBlockArr = new List<Index>();
 		if(isEnable)
 		{
 			parkBlockCount ++;
 			
-			for(int i=0;i<a;i++)
+			for(int i=0;i<blockLength;i++)
 			{
 				for(int j=0;j<curBlock.GetComponent<BLOCK>().num[i].Length;j++)
 				{
@@ -1044,11 +1044,11 @@ public class GameManager : MonoBehaviour
 	{
 		int[][] num = obj.GetComponent<BLOCK>().num;
 		
-		int cnt1 = num.Length;
-		int cnt2 = 0;
+		int rowLength = num.Length;
+		int colLength = 0;
 		
-		if(cnt1>0)
-		cnt2 = num[0].Length;
+		if(rowLength>0)
+		colLength = num[0].Length;
 		
 		for(int i=0;i<G.rows;i++)
 		{
@@ -1056,14 +1056,14 @@ public class GameManager : MonoBehaviour
 			{
 				if(grid.nums[i,j] == 0 || num[0][0] == 0)
 				{
-					if(i<(G.rows-cnt1+1) && j<(G.cols-cnt2+1))
+					if(i<(G.rows-rowLength+1) && j<(G.cols-colLength+1))
 					{
 						int allNum = 0;
 						int charNum = 0;
 						
-						for(int o=0;o<cnt1;o++)
+						for(int o=0;o<rowLength;o++)
 						{
-							for(int p=0;p<cnt2;p++)
+							for(int p=0;p<colLength;p++)
 							{
 								if(num[o][p]!=0)
 								{

@@ -39,10 +39,9 @@ public class MultiManager : MonoBehaviour {
 	bool isStart;
 	
 	string getCountryCode() {
-		using (AndroidJavaClass androidJavaClass1 = new AndroidJavaClass("java.util.Locale")) {
-			using (AndroidJavaObject androidJavaObject1 = androidJavaClass1.CallStatic<AndroidJavaObject>("getDefault", new object[0])) {
-				string str2 = androidJavaObject1.Call<string>("getCountry", new object[0]);
-				return str2;
+		using (AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale")) {
+			using (AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault")) {
+				return obj_Locale.Call<string>("getCountry");
 			}
 		}
 	}

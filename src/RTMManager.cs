@@ -126,9 +126,8 @@ public class RTMManager : MonoBehaviour {
 	/// Every message goes reliably to all peers.
 	/// </summary>
 	void SendData(string str) {
-		string txtToSend = str;
 		System.Text.UTF8Encoding encoding    = new System.Text.UTF8Encoding();
-		byte[] data        = encoding.GetBytes(txtToSend);
+		byte[] data        = encoding.GetBytes(str);
 		SA_Singleton< GooglePlayRTM>.instance.SendDataToAll(data, GP_RTM_PackageType.RELIABLE);
 	}
 	

@@ -42,7 +42,7 @@ public class TitleManager : MonoBehaviour {
 	bool isOpenRanking;
 	
 	string date = string.Empty;
-	string date2 = string.Empty;
+	string today = string.Empty;
 	
 	public Texture[] textures;
 	public UITexture moreEff;
@@ -98,12 +98,10 @@ public class TitleManager : MonoBehaviour {
 		}
 		
 		GameObject.Find("AnimalList").GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
-		UIPanel panel1 = GameObject.Find("AnimalList").GetComponent<UIPanel>();
-		panel1.baseClipRegion = new Vector4(0,0,768f*Vars.screenWid, 1280f);
+		GameObject.Find("AnimalList").GetComponent<UIPanel>().baseClipRegion = new Vector4(0,0,768f*Vars.screenWid, 1280f);
 
 		GameObject.Find("RankList").GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
-		UIPanel panel2 = GameObject.Find("RankList").GetComponent<UIPanel>();
-		panel2.baseClipRegion = new Vector4(0,0,768f*Vars.screenWid, 1280f);
+		GameObject.Find("RankList").GetComponent<UIPanel>().baseClipRegion = new Vector4(0,0,768f*Vars.screenWid, 1280f);
 		
 	}
 	
@@ -161,13 +159,13 @@ public class TitleManager : MonoBehaviour {
 	
 		}else{
 			string getAnimals = PlayerPrefs.GetString("getAnimals");
-			string getAnimals2 = string.Empty;
+			string emptyAnimals = string.Empty;
 			if(getAnimals.Length < 1){
 				for(int i=0; i<Vars.getAnimals.Length; i++){
-					getAnimals2 += "0,";
+					emptyAnimals += "0,";
 				}
-				PlayerPrefs.SetString("getAnimals", getAnimals2);
-				getAnimals = getAnimals2;
+				PlayerPrefs.SetString("getAnimals", emptyAnimals);
+				getAnimals = emptyAnimals;
 			}
 			string[] numList = getAnimals.Split(","[0]);
 			for(int i=0; i<numList.Length-1; i++){
@@ -244,9 +242,9 @@ public class TitleManager : MonoBehaviour {
 			date = "0";
 		}
 		System.DateTime time = System.DateTime.Now;
-		date2 = time.ToString("yyyMMdd");
+		today = time.ToString("yyyMMdd");
 
-		if(!date.Contains(date2) && int.Parse(date) < int.Parse(date2)){
+		if(!date.Contains(today) && int.Parse(date) < int.Parse(today)){
 			dailyRewardPanel.SetActive(true);
 		}
 		
@@ -693,7 +691,7 @@ public class TitleManager : MonoBehaviour {
 	}
 	
 	void dailyRewardGet(){
-		date = date2;
+		date = today;
 		PlayerPrefs.SetString("date", date);
 		Vars.refreshCount++;
 		PlayerPrefs.SetInt("refreshCount", Vars.refreshCount);

@@ -146,11 +146,11 @@ public class Panel_guest : MonoBehaviour {
 		
 		
 		for(int i=0;i<arr.Length-1;i++){
-			string[] arr2 = arr[i].Split(","[0]);
-			for(int j=0;j<arr2.Length-1;j++){
+			string[] cells = arr[i].Split(","[0]);
+			for(int j=0;j<cells.Length-1;j++){
 				int xx;
 				int yy;
-				if(!parseCell(arr2[j], out xx, out yy))continue;
+				if(!parseCell(cells[j], out xx, out yy))continue;
 				
 				sprites[xx,yy].enabled=false;
 			
@@ -164,8 +164,7 @@ public class Panel_guest : MonoBehaviour {
 	
 	}
 	private Color getColor(int type){
-		Color c = new Color(r[type]/255f,g[type]/255f,b[type]/255f);
-		return c;
+		return new Color(r[type]/255f,g[type]/255f,b[type]/255f);
 	}
 	
 	/// <summary>
