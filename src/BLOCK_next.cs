@@ -89,7 +89,7 @@ public class BLOCK_next : MonoBehaviour
 			for (int j=0; j<num[i].Length; j++) {
 				if(num[i][j] != 0){
 					GameObject child = new GameObject();
-					UISprite attackGrid = child.AddComponent<UISprite>() as UISprite;
+					UISprite attackGrid = child.AddComponent<UISprite>();
 					child.transform.parent = transform;
 					child.transform.localScale = new Vector3 (1, 1, 1);
 					attackGrid.atlas = atlas;

@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
 		if(Vars.screenWid == 0)
 		{
 			float baseWid = 1.6666666f;
-			float screenRate = (float)Screen.height / (float)Screen.width;
+			float screenRate = (float)Screen.height / Screen.width;
 			Vars.screenWid = baseWid/screenRate;
 		}
 		setScale();
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
 		if(screenWid == 0)
 		{
 			float baseWid = 1.6666666f;
-			float screenRate = (float)Screen.height / (float)Screen.width;
+			float screenRate = (float)Screen.height / Screen.width;
 			screenWid = baseWid/screenRate;
 		}
 		

@@ -61,8 +61,8 @@ public class MultiManager : MonoBehaviour {
 	void Awake() {
 		
 		if (Vars.screenWid == 0) {
-			float iphoneWid = (float)1280/(float)768;
-			float myWid = (float)Screen.height/(float)Screen.width;
+			float iphoneWid = 1280f/768f;
+			float myWid = (float)Screen.height/Screen.width;
 			Vars.screenWid = iphoneWid/myWid;
 		}
 		
@@ -75,8 +75,8 @@ public class MultiManager : MonoBehaviour {
 		}
 		
 		if (screenWid == 0) {
-			float iphoneWid = (float)1280/(float)768;
-			float myWid = (float)Screen.height/(float)Screen.width;
+			float iphoneWid = 1280f/768f;
+			float myWid = (float)Screen.height/Screen.width;
 			screenWid = iphoneWid/myWid;
 		}
 		
@@ -87,7 +87,7 @@ public class MultiManager : MonoBehaviour {
 		}
 		myIcon.spriteName = "animal_"+myLevel;
 		
-		myScore.text = ((int)500-score).ToString()+"/"+"500";
+		myScore.text = (500-score).ToString()+"/"+"500";
 		
 		flag.spriteName = getCountryCode().ToLower()+"-hd";
 		
@@ -119,7 +119,7 @@ public class MultiManager : MonoBehaviour {
 		connectPanel.transform.localPosition = new Vector3(2000.0f, 0 ,0);
 		score = 500;
 		myScore.text = score.ToString();
-		myScore.text = ((int)500-score).ToString()+"/"+"500";
+		myScore.text = (500-score).ToString()+"/"+"500";
 		guage.width = (int)guageFull;
 		gameEnd = false;
 		gamePause = false;
@@ -376,8 +376,8 @@ public class MultiManager : MonoBehaviour {
 		}
 		myScore.text = score.ToString();
 		
-		myScore.text = ((int)500-score).ToString()+"/"+"500";
-		guage.width = (int)((float)score/(float)500*guageFull);
+		myScore.text = (500-score).ToString()+"/"+"500";
+		guage.width = (int)(score/500f*guageFull);
 		
 		sendMessage = "SCORE="+score;
 		rtmManager.sendMessage(sendMessage);
@@ -704,8 +704,8 @@ public class MultiManager : MonoBehaviour {
 			score = 0;
 		}
 		myScore.text = score.ToString();
-		myScore.text = ((int)500-score).ToString()+"/"+"500";
-		guage.width = (int)((float)score/(float)500*guageFull);
+		myScore.text = (500-score).ToString()+"/"+"500";
+		guage.width = (int)(score/500f*guageFull);
 		string sendScore = "SCORE="+score;
 		rtmManager.sendMessage(sendScore);
 		
@@ -1038,7 +1038,7 @@ public class MultiManager : MonoBehaviour {
 		noMovePanel.SetActive(false);		
 		score = 500;
 		myScore.text = score.ToString();
-		myScore.text = ((int)500-score).ToString()+"/"+"500";
+		myScore.text = (500-score).ToString()+"/"+"500";
 		guage.width = (int)guageFull;
 		gameEnd = false;
 		gamePause = false;

@@ -203,7 +203,7 @@ public class Panel_Ranking : MonoBehaviour {
 	{
 		if(Vars.screenWid == 0f){
 			float maxRate = 800f/480f;
-			float targetRate = (float)Screen.height/(float)Screen.width;
+			float targetRate = (float)Screen.height/Screen.width;
 			Vars.screenWid = maxRate/targetRate;
 		}
 		

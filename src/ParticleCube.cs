@@ -11,7 +11,7 @@ public class ParticleCube : MonoBehaviour {
 	}
 	void Awake()
 	{
-		tt = (float)Random.Range(1,5)/600f;
+		tt = Random.Range(1,5)/600f;
 	}
 	
 	// Use this for initialization

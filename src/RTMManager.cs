@@ -97,8 +97,8 @@ public class RTMManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// isActive makes sendMyData run once per active phase. Any other status clears it. A status of
-	/// 0 is treated like auto-matching.
+	/// isActive makes sendMyData run once per active phase. Any other status clears it. Inviting is
+	/// treated like auto-matching.
 	/// </summary>
 	void OnRoomUpdate(GP_RTM_Room  room) {
 		if(room.status == GP_RTM_RoomStatus.ROOM_STATUS_ACTIVE){
@@ -106,7 +106,7 @@ public class RTMManager : MonoBehaviour {
 			GameObject.Find("MultiManager").SendMessage("sendMyData");
 			isActive = true;
 		}else {
-			if( room.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING ||  (int)room.status ==0){
+			if( room.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING ||  room.status == GP_RTM_RoomStatus.ROOM_STATUS_INVITING){
 				GameObject.Find("MultiManager").SendMessage("findMatch");
 			}
 			if( room.status == GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING ){

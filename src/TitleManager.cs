@@ -116,7 +116,7 @@ public class TitleManager : MonoBehaviour {
 		
 		if(Vars.screenWid == 0){
 			float goalWid = 2f/1.2f;
-			float nowHei = (float)Screen.height / (float)Screen.width;
+			float nowHei = (float)Screen.height / Screen.width;
 			Vars.screenWid =  goalWid / nowHei;
 		}
 		
@@ -439,7 +439,7 @@ public class TitleManager : MonoBehaviour {
 		
 		getItemBox.enabled = true;
 		getItemBox.transform.localScale = new Vector3(0.25f, 0.25f, 1f);
-		getItemBox.transform.localPosition = new Vector3((float)wid, (float)hei, 0f);
+		getItemBox.transform.localPosition = new Vector3(wid, hei, 0f);
 		if(getItemBox.gameObject.GetComponent<TweenPosition>()){
 			Destroy(getItemBox.gameObject.GetComponent<TweenPosition>());	
 		}

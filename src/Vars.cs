@@ -46,7 +46,7 @@ public class Vars
 		string str = string.Empty;
 		foreach(char c in s)
 		{
-			str += System.Convert.ToString((int)c, 2).PadLeft(8, '0');
+			str += System.Convert.ToString(c, 2).PadLeft(8, '0');
 		}
 		return str;
 	}
