@@ -89,15 +89,15 @@ public class BLOCK_next : MonoBehaviour
 			for (int j=0; j<num[i].Length; j++) {
 				if(num[i][j] != 0){
 					GameObject child = new GameObject();
-					UISprite attackGrid = child.AddComponent<UISprite>();
+					UISprite gridSprite = child.AddComponent<UISprite>();
 					child.transform.parent = transform;
 					child.transform.localScale = new Vector3 (1, 1, 1);
-					attackGrid.atlas = atlas;
-					attackGrid.type = UISprite.Type.Sliced;
-					attackGrid.spriteName = "bricks_"+colorNum;
-					attackGrid.width = 20;
-					attackGrid.height = 20;
-					attackGrid.name = "grid";
+					gridSprite.atlas = atlas;
+					gridSprite.type = UISprite.Type.Sliced;
+					gridSprite.spriteName = "bricks_"+colorNum;
+					gridSprite.width = 20;
+					gridSprite.height = 20;
+					gridSprite.name = "grid";
 					child.transform.localPosition = new Vector3 (-startX + i * G.r * 0.3f, -startY + j * G.r * 0.3f, 0);
 				}
 			}

@@ -139,9 +139,9 @@ public class Panel_Ranking : MonoBehaviour {
 		
 		GPBoardTimeSpan span = GPBoardTimeSpan.ALL_TIME;
 		GPCollectionType type = GPCollectionType.GLOBAL;
-		List<GPScore> sampleList = Vars.battleRank.GetScoresList(span, type);
+		List<GPScore> scoreList = Vars.battleRank.GetScoresList(span, type);
 		
-		int itemNum = sampleList.Count;
+		int itemNum = scoreList.Count;
 		
 		int tNum = (itemNum/3)+1;
 		for(int i=0; i<tNum; i++)
@@ -165,7 +165,7 @@ public class Panel_Ranking : MonoBehaviour {
 			}
 			
 			clone.transform.localScale = new Vector3(1.2f,1.2f,1f);
-			clone.GetComponent<List_Ranking>().init(sampleList[i], i);
+			clone.GetComponent<List_Ranking>().init(scoreList[i], i);
 		}
 	}
 
